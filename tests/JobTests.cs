@@ -259,6 +259,7 @@ public class JobTests
 			Game.AddPoint();
 		Die();
 		Assert.Contains("Sound: dead fx", Out);
+		Assert.True(Squirrel.y > -11f);
 		Assert.Contains("gameover=" + points + "," + points + "," + medal, Status);
 	}
 
@@ -292,9 +293,9 @@ public class JobTests
 	{
 		StartRun();
 		Die();
-		Do("click Ok");
+		Do("wait 0.5", "click Ok");
 		Assert.Contains("gameover=0,0", Status);
-		Do("wait 1", "click Ok");
+		Do("wait 0.5", "click Ok");
 		Assert.Contains("title=on", Status);
 	}
 
