@@ -36,7 +36,7 @@ public static class Example
 	{
 		string[] words = command.Trim().Split(' ', 2);
 		GameObject widget = words[0] == "click" && words.Length > 1 ? GameObject.Find(words[1]) : null;
-		switch (words.Length > 1 ? words[0] : command.Trim())
+		switch (words[0])
 		{
 			case "click" when widget != null:
 				Touch(widget.transform.position, TouchPhase.Began);
@@ -52,7 +52,7 @@ public static class Example
 				Input.Set(true);
 				Engine.Frame();
 				break;
-			case "wait" when float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+			case "wait" when words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
 				for (int frames = (int)Math.Round(seconds * Application.targetFrameRate); frames > 0 && !Engine.quit; frames--)
 					Engine.Frame();
 				break;

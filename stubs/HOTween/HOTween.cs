@@ -70,6 +70,7 @@ namespace Holoville.HOTween
 		readonly float duration;
 		readonly TweenParms parms;
 		float elapsed;
+		MemberInfo[] members;
 		object[] starts;
 		bool killed;
 
@@ -104,7 +105,10 @@ namespace Holoville.HOTween
 			if (time < 0f)
 				return;
 			if (starts == null)
-				starts = parms.props.Select(prop => Member(prop.name) is FieldInfo field ? field.GetValue(target) : ((PropertyInfo)Member(prop.name)).GetValue(target)).ToArray();
+			{
+				members = parms.props.Select(prop => target.GetType().GetMember(prop.name)[0]).ToArray();
+				starts = members.Select(member => member is FieldInfo field ? field.GetValue(target) : ((PropertyInfo)member).GetValue(target)).ToArray();
+			}
 			float total = duration * parms.loops;
 			int loop = Math.Min((int)(Math.Min(time, total) / duration), parms.loops - 1);
 			float part = Math.Min(1f, (Math.Min(time, total) - loop * duration) / duration);
@@ -114,10 +118,10 @@ namespace Holoville.HOTween
 			{
 				object end = parms.props[i].value;
 				object value = end is ABSTweenPlugin plugin ? plugin.Evaluate(starts[i], part) : Lerp(starts[i], end, part);
-				if (Member(parms.props[i].name) is FieldInfo field)
+				if (members[i] is FieldInfo field)
 					field.SetValue(target, value);
 				else
-					((PropertyInfo)Member(parms.props[i].name)).SetValue(target, value);
+					((PropertyInfo)members[i]).SetValue(target, value);
 			}
 			if (time < total)
 				return;
@@ -125,8 +129,6 @@ namespace Holoville.HOTween
 			killed = autoKillOnComplete;
 			parms.onComplete?.Invoke();
 		}
-
-		MemberInfo Member(string name) { return target.GetType().GetMember(name)[0]; }
 
 		static object Lerp(object start, object end, float part)
 		{

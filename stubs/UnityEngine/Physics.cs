@@ -29,10 +29,10 @@ namespace UnityEngine
 		// The nearest Rigidbody up the parents, or null.
 		internal Rigidbody Body()
 		{
-			for (Transform t = transform; t != null; t = t.parent)
-				if (t.GetComponent<Rigidbody>() != null)
-					return t.GetComponent<Rigidbody>();
-			return null;
+			Rigidbody body = null;
+			for (Transform t = transform; body == null && t != null; t = t.parent)
+				body = t.GetComponent<Rigidbody>();
+			return body;
 		}
 	}
 
