@@ -8,11 +8,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts the game afresh through the example's level and plays it.
-public class JobTests
+public class GameTests
 {
 	readonly StringWriter output = new StringWriter();
 
-	public JobTests()
+	public GameTests()
 	{
 		Console.SetOut(output);
 		// A new run of the app: the sign-in service starts again.
@@ -57,7 +57,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job01_StartsOnTheTitleScreen()
+	public void StartsOnTheTitleScreen()
 	{
 		Assert.StartsWith("t=0.02 title=on tutorial=off score=off paused=no gameover=off squirrel=0.0,0.0 pole=none", Status);
 		Assert.Contains("Play Games: silent sign-in", Out);
@@ -73,7 +73,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job02_PlayFadesTheTitleOutAndTheTutorialIn()
+	public void PlayFadesTheTitleOutAndTheTutorialIn()
 	{
 		Do("click Play");
 		Assert.False(GameObject.Find("Scores").GetComponent<BoxCollider>().enabled);
@@ -84,7 +84,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job03_ScoresSignsInThenShowsTheLeaderboard()
+	public void ScoresSignsInThenShowsTheLeaderboard()
 	{
 		Do("click Scores");
 		Assert.Contains("Play Games: sign-in prompt", Out);
@@ -98,14 +98,14 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job04_RateOpensTheStorePage()
+	public void RateOpensTheStorePage()
 	{
 		Do("click Rate");
 		Assert.Contains("Open URL: market://details?id=com.nordatra.fatsquirrel", Out);
 	}
 
 	[Fact]
-	public void Job05_FirstTouchStartsTheRun()
+	public void FirstTouchStartsTheRun()
 	{
 		StartRun();
 		Assert.Contains("tutorial=off score=0", Status);
@@ -117,7 +117,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job06_TouchFlapsAndHoldingKeepsFlapping()
+	public void TouchFlapsAndHoldingKeepsFlapping()
 	{
 		StartRun();
 		while (Squirrel.y > 0f)
@@ -138,7 +138,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job07_PolesKeepComing()
+	public void PolesKeepComing()
 	{
 		StartRun();
 		int spawns = 1;
@@ -160,7 +160,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job08_PassingAGapScoresAPoint()
+	public void PassingAGapScoresAPoint()
 	{
 		StartRun();
 		Fly(() => Status.Contains("score=1"));
@@ -170,7 +170,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_HittingAPoleEndsTheRun()
+	public void HittingAPoleEndsTheRun()
 	{
 		StartRun();
 		Fly(() => false, 5f);
@@ -184,7 +184,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_OnlyABeatenBestIsSavedAndPosted()
+	public void OnlyABeatenBestIsSavedAndPosted()
 	{
 		Do("click Scores", "wait 0.1", "click Play", "wait 0.5", "tap");
 		Game.AddPoint();
@@ -202,7 +202,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_RestartGoesBackToTheTitleWithTheBestKept()
+	public void RestartGoesBackToTheTitleWithTheBestKept()
 	{
 		StartRun();
 		Game.AddPoint();
@@ -216,7 +216,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_PauseAndTheBackKey()
+	public void PauseAndTheBackKey()
 	{
 		StartRun();
 		Do("click PauseButton");
@@ -237,7 +237,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_ShareButtonsOpenTheirPages()
+	public void ShareButtonsOpenTheirPages()
 	{
 		StartRun();
 		Die();
