@@ -36,7 +36,7 @@ public class GameController : MonoBehaviour {
       Application.targetFrameRate = 60;
    
       //Create 5 poles up front 
-      for (int i = 0; i < 5; i ++)
+      for (int i = 0; i < poles.Length; i ++)
       {
          poles[i] = (Transform)Instantiate(PolePrefab);
          // Unused poles sit far behind, so GetOldPole hands them out before any pole in play.
@@ -160,7 +160,7 @@ public class GameController : MonoBehaviour {
    Transform GetOldPole()
    {
       farthestBackPole = poles[0];
-      for (int i = 0; i < 5; i ++)
+      for (int i = 0; i < poles.Length; i ++)
       {
          if (poles[i].position.x < farthestBackPole.position.x)
          {
